@@ -76,9 +76,10 @@ public static class 示例
                 System.Console.WriteLine($"hunter A at {甲.transform.position}: sortingOrder {甲.Arm.sortingOrder}");
             }
 
+            JT击退属性[] 击退 = Object.FindObjectsOfType<JT击退属性>();
             foreach (var (data, 名) in 名字)
             {
-                bool 被推 = Object.FindObjectsOfType<JT击退属性>().Any(k => k.击退目标 == data.gameObject);
+                bool 被推 = 击退.Any(k => k.击退目标 == data.gameObject);
                 var 旧 = 上次[data];
                 if (data.状态机 != 旧.状态机)
                 {
