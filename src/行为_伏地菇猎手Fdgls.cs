@@ -43,7 +43,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
         Arm.AddDBEventListener(EventObject.FRAME_EVENT, 事件);
         // The start delay grows by 0.01 s for each registered unit, for example 0.3 s with 30
         // units, which spreads the 0.5 s scans of many units across frames.
-        InvokeRepeating("索敌", (float)Game游戏属性.总单位.Count * 0.01f, 0.5f);
+        InvokeRepeating("索敌", Game游戏属性.总单位.Count * 0.01f, 0.5f);
     }
 
     private void OnDestroy()
@@ -89,7 +89,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
     private void 待机时移动()
     {
-        if (Data.状态机 != "ATTACK" && Data.状态机 != "ATTACK_DOWN" && Data.状态机 != "STAND_DOWN" && Data.状态机 != "DOWN" && Data.允许移动 && (bool)Data.目标)
+        if (Data.状态机 != "ATTACK" && Data.状态机 != "ATTACK_DOWN" && Data.状态机 != "STAND_DOWN" && Data.状态机 != "DOWN" && Data.允许移动 && Data.目标)
         {
             Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
             if (Vector2.Distance(component.transform.position, base.transform.position) < 攻击距离 + component.碰撞体积)
@@ -192,7 +192,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
     private void 移动()
     {
-        if ((bool)Data.目标)
+        if (Data.目标)
         {
             Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
             // Out of reach with the attack ready, a standing hunter burrows to approach.
@@ -274,7 +274,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
     {
         // No attack starts while the burrow clip plays. The DOWN frame event must first move the
         // unit to STAND_DOWN.
-        if ((bool)Data.目标 && Data.状态机 != "DOWN")
+        if (Data.目标 && Data.状态机 != "DOWN")
         {
             Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
             if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance(component.transform.position, base.transform.position) < 攻击距离 + component.碰撞体积)
@@ -328,7 +328,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
                 // The target is checked again at the hit frame because it may have died, changed
                 // or moved during the wind-up. The hit radius uses this unit's own 碰撞体积 and 2.5
                 // times 攻击距离. With 攻击距离 3 and 尺寸 1 that is 7.5 plus 碰撞体积.
-                if (!(bool)Data.目标 || !(Data.生命值 > 0f) || !敌人判断(component = Data.目标.GetComponent<Zsx主属性>(), false) || !(Vector2.Distance(component.transform.position, base.transform.position) < 攻击距离 * 2.5f + Data.碰撞体积))
+                if (!Data.目标 || !(Data.生命值 > 0f) || !敌人判断(component = Data.目标.GetComponent<Zsx主属性>(), false) || !(Vector2.Distance(component.transform.position, base.transform.position) < 攻击距离 * 2.5f + Data.碰撞体积))
                 {
                     return;
                 }
@@ -449,7 +449,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
         }
         else
         {
-            if ((bool)Data.目标 && Data.生命值 > 0f && 敌人判断(component = Data.目标.GetComponent<Zsx主属性>(), false) && Vector2.Distance(component.transform.position, base.transform.position) < 攻击距离 * 2.5f + Data.碰撞体积)
+            if (Data.目标 && Data.生命值 > 0f && 敌人判断(component = Data.目标.GetComponent<Zsx主属性>(), false) && Vector2.Distance(component.transform.position, base.transform.position) < 攻击距离 * 2.5f + Data.碰撞体积)
             {
                 // A strike from underground deals three times normal damage.
                 component.伤害(攻击力 * Data.攻击力比率 * 3f, 攻击属性, base.gameObject, false);
@@ -603,7 +603,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
         // When asked to compare distance, a candidate must be strictly closer than the current
         // target. Because 索敌 assigns as it loops, the scan ends on the nearest valid enemy.
-        if ((bool)Data.目标 & 判断距离 && (!(Vector2.Distance(data.transform.position, base.transform.position) < Vector2.Distance(Data.目标.transform.position, base.transform.position)) || !flag))
+        if (Data.目标 & 判断距离 && (!(Vector2.Distance(data.transform.position, base.transform.position) < Vector2.Distance(Data.目标.transform.position, base.transform.position)) || !flag))
         {
             flag = false;
         }
