@@ -113,50 +113,42 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
         if (当前动画 != Data.状态机)
         {
             当前动画 = Data.状态机;
-            string text = 当前动画;
-            int num;
-            switch (text)
+            switch (当前动画)
             {
                 case "STAND":
-                    // Integer Random.Range excludes its upper bound, so num is always 1 and the
+                    // Integer Random.Range excludes its upper bound, so it always returns 1 and the
                     // clip always plays; the same holds for every case below.
-                    num = Random.Range(1, 2);
-                    if (num == 1)
+                    if (Random.Range(1, 2) == 1)
                     {
                         Arm.animation.Play("stand");
                     }
                     break;
                 case "ATTACK":
-                    num = Random.Range(1, 2);
-                    if (num == 1)
+                    if (Random.Range(1, 2) == 1)
                     {
                         Arm.animation.Play("attack");
                     }
                     break;
                 case "ATTACK_DOWN":
-                    num = Random.Range(1, 2);
-                    if (num == 1)
+                    if (Random.Range(1, 2) == 1)
                     {
                         Arm.animation.Play("attack_down");
                     }
                     break;
                 case "DOWN":
-                    num = Random.Range(1, 2);
-                    if (num == 1)
+                    if (Random.Range(1, 2) == 1)
                     {
                         Arm.animation.Play("down");
                     }
                     break;
                 case "STAND_DOWN":
-                    num = Random.Range(1, 2);
-                    if (num == 1)
+                    if (Random.Range(1, 2) == 1)
                     {
                         Arm.animation.Play("stand_down");
                     }
                     break;
                 case "DEATH":
-                    num = Random.Range(1, 2);
-                    if (num == 1)
+                    if (Random.Range(1, 2) == 1)
                     {
                         Arm.animation.Play("death");
                     }
