@@ -333,8 +333,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
                 component2.击退方向 = (component.transform.position - base.transform.position).normalized;
                 if (打击音效.Length != 0)
                 {
-                    int num = Random.Range(0, 打击音效.Length);
-                    Object.Destroy(Object.Instantiate(打击音效[num], base.transform.position, Quaternion.identity), 2f);
+                    Object.Destroy(Object.Instantiate(打击音效[Random.Range(0, 打击音效.Length)], base.transform.position, Quaternion.identity), 2f);
                 }
 
                 // Targets with 体型 above 2 take damage and knockback but can never be killed
@@ -347,8 +346,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
                 // Integer Random.Range(1, 10) yields 1 to 9, so each of cases 4 to 7 has a 1 in 9
                 // chance. A target at 40% health qualifies for cases 5, 6 and 7, a 3 in 9 chance
                 // of instant death.
-                int num2 = Random.Range(1, 10);
-                switch (num2)
+                switch (Random.Range(1, 10))
                 {
                     // Case 5 kills at any health. Cases 6, 7 and 4 need health below 70%, 50% and
                     // 20% of maximum. Invincible targets are always spared.
@@ -371,8 +369,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
                         if (即死音效.Length != 0)
                         {
-                            int num4 = Random.Range(0, 即死音效.Length);
-                            Object.Destroy(Object.Instantiate(即死音效[num4], base.transform.position, Quaternion.identity), 2f);
+                            Object.Destroy(Object.Instantiate(即死音效[Random.Range(0, 即死音效.Length)], base.transform.position, Quaternion.identity), 2f);
                         }
 
                         break;
@@ -390,8 +387,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
                             if (即死音效.Length != 0)
                             {
-                                int num7 = Random.Range(0, 即死音效.Length);
-                                Object.Destroy(Object.Instantiate(即死音效[num7], base.transform.position, Quaternion.identity), 2f);
+                                Object.Destroy(Object.Instantiate(即死音效[Random.Range(0, 即死音效.Length)], base.transform.position, Quaternion.identity), 2f);
                             }
                         }
 
@@ -410,8 +406,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
                             if (即死音效.Length != 0)
                             {
-                                int num8 = Random.Range(0, 即死音效.Length);
-                                Object.Destroy(Object.Instantiate(即死音效[num8], base.transform.position, Quaternion.identity), 2f);
+                                Object.Destroy(Object.Instantiate(即死音效[Random.Range(0, 即死音效.Length)], base.transform.position, Quaternion.identity), 2f);
                             }
                         }
 
@@ -430,8 +425,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
                             if (即死音效.Length != 0)
                             {
-                                int num3 = Random.Range(0, 即死音效.Length);
-                                Object.Destroy(Object.Instantiate(即死音效[num3], base.transform.position, Quaternion.identity), 2f);
+                                Object.Destroy(Object.Instantiate(即死音效[Random.Range(0, 即死音效.Length)], base.transform.position, Quaternion.identity), 2f);
                             }
                         }
 
@@ -452,14 +446,12 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
                 component3.击退方向 = (component.transform.position - base.transform.position).normalized;
                 if (打击音效.Length != 0)
                 {
-                    int num9 = Random.Range(0, 打击音效.Length);
-                    Object.Destroy(Object.Instantiate(打击音效[num9], base.transform.position, Quaternion.identity), 2f);
+                    Object.Destroy(Object.Instantiate(打击音效[Random.Range(0, 打击音效.Length)], base.transform.position, Quaternion.identity), 2f);
                 }
 
                 if (component.体型 <= 2)
                 {
-                    int num10 = Random.Range(1, 10);
-                    switch (num10)
+                    switch (Random.Range(1, 10))
                     {
                         case 5:
                             if (!component.无敌)
@@ -475,8 +467,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
                                 if (即死音效.Length != 0)
                                 {
-                                    int num14 = Random.Range(0, 即死音效.Length);
-                                    Object.Destroy(Object.Instantiate(即死音效[num14], base.transform.position, Quaternion.identity), 2f);
+                                    Object.Destroy(Object.Instantiate(即死音效[Random.Range(0, 即死音效.Length)], base.transform.position, Quaternion.identity), 2f);
                                 }
                             }
 
@@ -495,8 +486,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
                                 if (即死音效.Length != 0)
                                 {
-                                    int num15 = Random.Range(0, 即死音效.Length);
-                                    Object.Destroy(Object.Instantiate(即死音效[num15], base.transform.position, Quaternion.identity), 2f);
+                                    Object.Destroy(Object.Instantiate(即死音效[Random.Range(0, 即死音效.Length)], base.transform.position, Quaternion.identity), 2f);
                                 }
                             }
 
@@ -515,8 +505,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
                                 if (即死音效.Length != 0)
                                 {
-                                    int num16 = Random.Range(0, 即死音效.Length);
-                                    Object.Destroy(Object.Instantiate(即死音效[num16], base.transform.position, Quaternion.identity), 2f);
+                                    Object.Destroy(Object.Instantiate(即死音效[Random.Range(0, 即死音效.Length)], base.transform.position, Quaternion.identity), 2f);
                                 }
                             }
 
@@ -535,8 +524,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
 
                                 if (即死音效.Length != 0)
                                 {
-                                    int num11 = Random.Range(0, 即死音效.Length);
-                                    Object.Destroy(Object.Instantiate(即死音效[num11], base.transform.position, Quaternion.identity), 2f);
+                                    Object.Destroy(Object.Instantiate(即死音效[Random.Range(0, 即死音效.Length)], base.transform.position, Quaternion.identity), 2f);
                                 }
                             }
 
@@ -560,8 +548,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
                     component5.击退方向 = (component4.transform.position - base.transform.position).normalized;
                     if (打击音效.Length != 0)
                     {
-                        int num12 = Random.Range(0, 打击音效.Length);
-                        Object.Destroy(Object.Instantiate(打击音效[num12], base.transform.position, Quaternion.identity), 2f);
+                        Object.Destroy(Object.Instantiate(打击音效[Random.Range(0, 打击音效.Length)], base.transform.position, Quaternion.identity), 2f);
                     }
                 }
             }
