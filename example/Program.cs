@@ -106,7 +106,7 @@ public static class 示例
                 乙.Data.伤害(1000f, "物理", null, false);
             }
 
-            if (!(bool)乙 && !已报告)
+            if (!乙 && !已报告)
             {
                 已报告 = true;
                 System.Console.WriteLine($"{Time.time,6:0.00}s hunter B destroyed, still in 总单位: {Game游戏属性.总单位.Contains(乙.gameObject)}");

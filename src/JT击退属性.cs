@@ -16,7 +16,7 @@ public class JT击退属性 : MonoBehaviour
 
     private void Update()
     {
-        if (!(bool)击退目标 || 击退值 <= 0f)
+        if (!击退目标 || 击退值 <= 0f)
         {
             Object.Destroy(base.gameObject);
             return;

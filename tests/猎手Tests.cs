@@ -231,7 +231,7 @@ public class 猎手Tests
         Assert.Equal("DEATH", 猎手.Data.状态机);
         Assert.Equal("death", 猎手.Arm.animation.lastAnimationName);
         Assert.Contains(猎手.gameObject, Game游戏属性.总单位);
-        直到(() => !(bool)猎手);
+        直到(() => !猎手);
         Assert.DoesNotContain(猎手.gameObject, Game游戏属性.总单位);
         Assert.Equal(0, 猎手.Arm.sortingOrder);
         Assert.Equal(100f, 目标.生命值);
